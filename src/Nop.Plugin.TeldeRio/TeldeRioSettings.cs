@@ -1,0 +1,8 @@
+using Nop.Core.Configuration;
+
+namespace Nop.Plugin.TeldeRio;
+
+public class TeldeRioSettings : ISettings
+{
+    public string AuthenticationToken { get; set; }
+}

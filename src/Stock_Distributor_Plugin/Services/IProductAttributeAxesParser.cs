@@ -1,0 +1,7 @@
+using Nop.Plugin.TeldeRio.Models;
+
+namespace Nop.Plugin.TeldeRio.Services;
+
+public partial interface IProductAttributeAxesParser
+{
+}

@@ -1,0 +1,21 @@
+using Microsoft.AspNetCore.Mvc;
+using Nop.Services.Orders;
+using Nop.Web.Controllers;
+
+namespace Nop.Plugin.TeldeRio.Controllers.Redirect;
+
+[Route("telderio/redirect/order")]
+public class RedirectOrderController : BasePublicController
+{
+    [HttpGet("[action]/{id}")]
+    public async Task<IActionResult> Edit([FromRoute] int id, [FromServices] IOrderService orderService)
+    {
+        var buyer = await orderService.GetOrderByIdAsync(id);
+        if (buyer is null)
+        {
+            return InvokeHttp404();
+        }
+
+        return RedirectToAction("Edit", "Order", new { id = id, area = "Admin" });
+    }
+}
