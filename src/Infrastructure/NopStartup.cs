@@ -17,6 +17,7 @@ public class NopStartup : INopStartup
     {
         services.AddScoped<IPictureSourceService, PictureSourceService>();
         services.AddScoped<IShipmentTrackerService, ShipmentTrackerService>();
+        services.AddScoped<IProductShippingMethodsService, ProductShippingMethodsService>();
 
         services.AddScoped<IOrderQueryProvider, OrderQueryProvider>();
         services.AddScoped<IProductAttributeAxesParser, ProductAttributeAxesParser>();

@@ -16,7 +16,7 @@ public class CategoryController : BasePluginController
         [FromServices] ICategoryService categoryService,
         [FromServices] IMappingService mappingService)
     {
-        var categories = await categoryService.GetTreeAsync(mapFunc: mappingService.MapCategory)
+        var categories = await categoryService.GetTreeAsync(0, mappingService.MapCategory)
             .ToListAsync();
 
         return Ok(categories);

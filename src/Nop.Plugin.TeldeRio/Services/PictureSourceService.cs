@@ -110,7 +110,7 @@ public class PictureSourceService : IPictureSourceService
             var skippedKey = new CacheKey($"{CACHE_PREFIX}PictureId-{type}");
             skippedKey.CacheTime = 15;
 
-            var lastSkippedIds = await _cacheManager.GetAsync<List<int>>(skippedKey, () => null);
+            var lastSkippedIds = await _cacheManager.GetAsync<List<int>>(skippedKey, () => (List<int>)null);
 
             var skipPictureIds = new List<int>();
             var sourceSubQuery =

@@ -7,9 +7,8 @@ namespace Nop.Plugin.TeldeRio.Services;
 /// <summary>
 /// Parse request axes from attribute xml 
 /// </summary>
-public class ProductAttributeAxesParser : IProductAttributeAxesParser
+public partial class ProductAttributeAxesParser : IProductAttributeAxesParser
 {
-    private readonly IProductAttributeService _productAttributeService;
 
     public ProductAttributeAxesParser(IProductAttributeService productAttributeService)
     {

@@ -3,7 +3,6 @@ using Nop.Core;
 using Nop.Core.Caching;
 using Nop.Core.Events;
 using Nop.Data;
-using Nop.Plugin.TeldeRio.Infrastructure.Cache;
 using Nop.Plugin.TeldeRio.Services;
 using Nop.Services.Common;
 using Nop.Services.Directory;

@@ -2,7 +2,7 @@ using Nop.Web.Framework.Models;
 using Nop.Web.Framework.Mvc.ModelBinding;
 using System.ComponentModel.DataAnnotations;
 
-namespace Nop.Plugin.TeldeRio.Models;
+namespace Nop.Plugin.TeldeRio.Models.ListStock;
 
 public partial record CategoryViewModel : BaseNopModel
 {

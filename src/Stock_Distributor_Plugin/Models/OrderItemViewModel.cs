@@ -2,7 +2,7 @@ using Nop.Web.Framework.Models;
 using Nop.Web.Framework.Mvc.ModelBinding;
 using System.ComponentModel.DataAnnotations;
 
-namespace Nop.Plugin.TeldeRio.Models;
+namespace Nop.Plugin.TeldeRio.Models.ListStock;
 
 /// <summary>
 ///  Holds an item of each WebOrder lines, typically line items are the products

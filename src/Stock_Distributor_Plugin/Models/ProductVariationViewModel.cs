@@ -1,7 +1,7 @@
 using Nop.Web.Framework.Models;
 using Nop.Web.Framework.Mvc.ModelBinding;
 
-namespace Nop.Plugin.TeldeRio.Models;
+namespace Nop.Plugin.TeldeRio.Models.ListStock;
 
 public partial record ProductVariationViewModel : BaseNopEntityModel
 {

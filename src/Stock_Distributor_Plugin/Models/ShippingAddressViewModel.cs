@@ -1,4 +1,4 @@
-namespace Nop.Plugin.TeldeRio.Models;
+namespace Nop.Plugin.TeldeRio.Models.ListStock;
 
 public class ShippingAddressViewModel
 {

@@ -86,7 +86,7 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
                 }))
             .ForMember(m => m.ShipmentItems, s => s.MapFrom(
                 (source, destination, member, context) =>
-                    ((ShipmentViewModel)destination).ShipmentItems = ((Shipment)source).ShipmentItems
+                    ((ShipmentViewModel)destination).ShipmentItems = EngineContext.Current.Resolve<IShipmentService>().GetShipmentItemsByShipmentIdAsync(source.Id).Result
                         .Select(si => context.Mapper.Map<ShipmentItemViewModel>(si)).ToList()));
 
         CreateMap<ShipmentItem, ShipmentItemViewModel>()
@@ -121,7 +121,7 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
             .ForMember(m => m.SpecificationAttributeOptions, s => s.MapFrom(
                 (source, destination, member, context) =>
                 {
-                    return ((SpecificationAttribute)source).SpecificationAttributeOptions
+                    return EngineContext.Current.Resolve<ISpecificationAttributeService>().GetSpecificationAttributeOptionsBySpecificationAttributeAsync(source.Id).Result
                                             .Select(sao => context.Mapper.Map<SpecificationAttributeOption, SpecificationAttributeOptionViewModel>(sao)).ToList();
                 }));
 
@@ -221,14 +221,14 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
             .ForMember(dst => dst.Items,
                 o => o.MapFrom((src, dest, member, context) =>
                 {
-                    return src.Items
+                    return EngineContext.Current.Resolve<IOrderService>().GetOrderItemsAsync(src.Id).Result
                     .Select(orderFee => context.Mapper.Map<OrderItemViewModel>(orderFee))
                     .ToList();
                 }))
             .ForMember(dst => dst.Shipments,
                 o => o.MapFrom((src, dest, member, context) =>
                 {
-                    return src.Shipments
+                    return EngineContext.Current.Resolve<IShipmentService>().GetShipmentsByOrderIdAsync(src.Id).Result
                     .Select(orderFee => context.Mapper.Map<ShipmentViewModel>(orderFee))
                     .ToList();
                 }))

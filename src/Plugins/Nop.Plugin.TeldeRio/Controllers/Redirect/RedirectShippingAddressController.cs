@@ -21,7 +21,7 @@ namespace Nop.Plugin.TeldeRio.Controllers.Redirect
                 return InvokeHttp404();
             }
 
-            return RedirectToAction("AddressEdit", "Order", new { shippingAddressId = order.ShippingAddressId, orderId = order.Id, area = AreaNames.ADMIN });
+            return RedirectToAction("AddressEdit", "Order", new { addressId = order.ShippingAddressId, orderId = order.Id, area = AreaNames.ADMIN });
         }
     }
 }

@@ -1,0 +1,5 @@
+namespace Nop.Plugin.TeldeRio.Core.Domain;
+
+public enum PictureSourceTypeEnum
+{
+}

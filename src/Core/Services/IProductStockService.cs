@@ -1,0 +1,6 @@
+namespace Nop.Plugin.TeldeRio.Core.Services;
+
+public interface IProductStockService
+{
+    Task<int> GetStockStatusAttributeIdAsync();
+}
