@@ -16,8 +16,9 @@ namespace Nop.Core.Infrastructure
     /// <summary>Resolves from the current request's services, else from the application's.</summary>
     public class NopEngine(IServiceProvider serviceProvider) : IEngine
     {
-        private IServiceProvider Services =>
-            serviceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext?.RequestServices ?? serviceProvider;
+        private static readonly HttpContextAccessor _httpContextAccessor = new();
+
+        private IServiceProvider Services => _httpContextAccessor.HttpContext?.RequestServices ?? serviceProvider;
 
         public T Resolve<T>() where T : class => (T)Resolve(typeof(T));
 
