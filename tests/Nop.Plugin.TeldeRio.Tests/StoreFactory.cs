@@ -1,8 +1,12 @@
+using System.Linq.Expressions;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Nop.Core;
+using Nop.Data;
 
 namespace Nop.Plugin.TeldeRio.Tests;
 
@@ -44,6 +48,28 @@ public class StoreFactory : WebApplicationFactory<Program>
         var response = await SendAsync(HttpMethod.Get, path);
         Assert.True(response.IsSuccessStatusCode, $"{path}: {(int)response.StatusCode} {await response.Content.ReadAsStringAsync()}");
         return JToken.Parse(await response.Content.ReadAsStringAsync());
+    }
+
+    public async Task<JToken> SendJsonAsync(HttpMethod method, string path, object body)
+    {
+        var response = await SendAsync(method, path, body);
+        var content = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, $"{path}: {(int)response.StatusCode} {content}");
+        return string.IsNullOrEmpty(content) ? null : JToken.Parse(content);
+    }
+
+    /// <summary>The store's rows of an entity, read through its repository.</summary>
+    public async Task<List<T>> RowsAsync<T>(Expression<Func<T, bool>> predicate = null) where T : BaseEntity
+    {
+        using var scope = Services.CreateScope();
+        var repository = scope.ServiceProvider.GetRequiredService<IRepository<T>>();
+        return (await repository.GetAllAsync(query => predicate == null ? query.OrderBy(e => e.Id) : query.Where(predicate).OrderBy(e => e.Id))).ToList();
+    }
+
+    public async Task InsertAsync<T>(T entity) where T : BaseEntity
+    {
+        using var scope = Services.CreateScope();
+        await scope.ServiceProvider.GetRequiredService<IRepository<T>>().InsertAsync(entity);
     }
 
     protected override void Dispose(bool disposing)
