@@ -53,7 +53,6 @@ public static class StoreInstaller
         {
             MigrationManager.ApplyUpMigrations(dataSettings, descriptor.PluginType.Assembly);
             var plugin = (IPlugin)ActivatorUtilities.CreateInstance(scope.ServiceProvider, descriptor.PluginType);
-            plugin.PluginDescriptor = descriptor;
             await plugin.InstallAsync();
             installed.Add(descriptor.SystemName);
         }

@@ -55,8 +55,7 @@ namespace Nop.Core
     {
         private HttpRequest Request => httpContextAccessor.HttpContext?.Request;
 
-        public string GetStoreLocation(bool? useSsl = null) =>
-            GetStoreHost(useSsl ?? IsCurrentConnectionSecured()) + (Request?.PathBase.Value?.TrimStart('/') is { Length: > 0 } pathBase ? pathBase + "/" : string.Empty);
+        public string GetStoreLocation(bool? useSsl = null) => GetStoreHost(useSsl ?? IsCurrentConnectionSecured());
 
         public string GetStoreHost(bool useSsl) =>
             $"{(useSsl ? "https" : "http")}://{Request?.Host.Value ?? "localhost"}/";

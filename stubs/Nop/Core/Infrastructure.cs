@@ -51,12 +51,6 @@ namespace Nop.Core.Infrastructure.Mapper
     {
         public static IMapper Mapper { get; private set; }
 
-        public static MapperConfiguration MapperConfiguration { get; private set; }
-
-        public static void Init(MapperConfiguration config)
-        {
-            MapperConfiguration = config;
-            Mapper = config.CreateMapper();
-        }
+        public static void Init(MapperConfiguration config) => Mapper = config.CreateMapper();
     }
 }

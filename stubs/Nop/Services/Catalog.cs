@@ -9,8 +9,8 @@ namespace Nop.Services.Catalog;
 
 public interface ICategoryService
 {
-    Task<IList<Category>> GetAllCategoriesByParentCategoryIdAsync(int parentCategoryId, bool showHidden = false);
-    Task<IList<int>> GetChildCategoryIdsAsync(int parentCategoryId, int storeId = 0, bool showHidden = false);
+    Task<IList<Category>> GetAllCategoriesByParentCategoryIdAsync(int parentCategoryId);
+    Task<IList<int>> GetChildCategoryIdsAsync(int parentCategoryId);
     Task<Category> GetCategoryByIdAsync(int categoryId);
     Task<IList<Category>> GetCategoriesByIdsAsync(int[] categoryIds);
     Task<IList<ProductCategory>> GetProductCategoriesByProductIdAsync(int productId, bool showHidden = false);
@@ -22,19 +22,19 @@ public interface ICategoryService
 
 public class CategoryService(IRepository<Category> categoryRepository, IRepository<ProductCategory> productCategoryRepository) : ICategoryService
 {
-    public Task<IList<Category>> GetAllCategoriesByParentCategoryIdAsync(int parentCategoryId, bool showHidden = false) =>
+    public Task<IList<Category>> GetAllCategoriesByParentCategoryIdAsync(int parentCategoryId) =>
         categoryRepository.GetAllAsync(query => query
-            .Where(c => c.ParentCategoryId == parentCategoryId && !c.Deleted && (showHidden || c.Published))
+            .Where(c => c.ParentCategoryId == parentCategoryId && !c.Deleted && c.Published)
             .OrderBy(c => c.DisplayOrder).ThenBy(c => c.Id));
 
     /// <summary>The identifiers of every category below the parent, at all depths.</summary>
-    public async Task<IList<int>> GetChildCategoryIdsAsync(int parentCategoryId, int storeId = 0, bool showHidden = false)
+    public async Task<IList<int>> GetChildCategoryIdsAsync(int parentCategoryId)
     {
         var ids = new List<int>();
-        foreach (var category in await GetAllCategoriesByParentCategoryIdAsync(parentCategoryId, showHidden))
+        foreach (var category in await GetAllCategoriesByParentCategoryIdAsync(parentCategoryId))
         {
             ids.Add(category.Id);
-            ids.AddRange(await GetChildCategoryIdsAsync(category.Id, storeId, showHidden));
+            ids.AddRange(await GetChildCategoryIdsAsync(category.Id));
         }
 
         return ids;
@@ -63,7 +63,7 @@ public interface IProductService
     Task<Product> GetProductByIdAsync(int productId);
     Task<Product> GetProductBySkuAsync(string sku);
     Task<IList<Product>> GetProductsByIdsAsync(int[] productIds);
-    Task<IList<Product>> GetProductsBySkuAsync(string[] skuArray, int vendorId = 0);
+    Task<IList<Product>> GetProductsBySkuAsync(string[] skuArray);
     Task InsertProductAsync(Product product);
     Task UpdateProductAsync(Product product);
     Task DeleteProductAsync(Product product);
@@ -93,7 +93,7 @@ public class ProductService(
     public Task<IList<Product>> GetProductsByIdsAsync(int[] productIds) =>
         productRepository.GetAllAsync(query => query.Where(p => productIds.Contains(p.Id)));
 
-    public Task<IList<Product>> GetProductsBySkuAsync(string[] skuArray, int vendorId = 0) =>
+    public Task<IList<Product>> GetProductsBySkuAsync(string[] skuArray) =>
         productRepository.GetAllAsync(query => query.Where(p => !p.Deleted && skuArray.Contains(p.Sku)));
 
     public Task InsertProductAsync(Product product) => productRepository.InsertAsync(product);

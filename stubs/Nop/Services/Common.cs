@@ -238,11 +238,9 @@ namespace Nop.Services.Plugins
     /// <summary>What a plugin's plugin.json says of it.</summary>
     public class PluginDescriptor
     {
-        public string Group { get; set; }
         public string FriendlyName { get; set; }
         public string SystemName { get; set; }
         public string Version { get; set; }
-        public IList<string> SupportedVersions { get; set; }
         public string FileName { get; set; }
         public Type PluginType { get; set; }
     }
@@ -250,15 +248,12 @@ namespace Nop.Services.Plugins
     public interface IPlugin
     {
         string GetConfigurationPageUrl();
-        PluginDescriptor PluginDescriptor { get; set; }
         Task InstallAsync();
     }
 
     public abstract class BasePlugin : IPlugin
     {
         public virtual string GetConfigurationPageUrl() => null;
-
-        public virtual PluginDescriptor PluginDescriptor { get; set; }
 
         public virtual Task InstallAsync() => Task.CompletedTask;
     }

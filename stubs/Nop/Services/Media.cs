@@ -10,10 +10,10 @@ namespace Nop.Services.Media
     public interface IPictureService
     {
         Task<Picture> GetPictureByIdAsync(int pictureId);
-        Task<Picture> InsertPictureAsync(byte[] pictureBinary, string mimeType, string seoFilename, string altAttribute = null, string titleAttribute = null, bool isNew = true, bool validateBinary = true);
+        Task<Picture> InsertPictureAsync(byte[] pictureBinary, string mimeType, string seoFilename, bool validateBinary = true);
         Task<string> GetPictureSeNameAsync(string name);
-        Task<IList<Picture>> GetPicturesByProductIdAsync(int productId, int recordsToReturn = 0);
-        Task<string> GetPictureUrlAsync(int pictureId, int targetSize = 0, bool showDefaultPicture = true, string storeLocation = null);
+        Task<IList<Picture>> GetPicturesByProductIdAsync(int productId);
+        Task<string> GetPictureUrlAsync(int pictureId);
     }
 
     /// <summary>Keeps each picture's binary in the database.</summary>
@@ -25,9 +25,9 @@ namespace Nop.Services.Media
     {
         public Task<Picture> GetPictureByIdAsync(int pictureId) => pictureRepository.GetByIdAsync(pictureId);
 
-        public async Task<Picture> InsertPictureAsync(byte[] pictureBinary, string mimeType, string seoFilename, string altAttribute = null, string titleAttribute = null, bool isNew = true, bool validateBinary = true)
+        public async Task<Picture> InsertPictureAsync(byte[] pictureBinary, string mimeType, string seoFilename, bool validateBinary = true)
         {
-            var picture = new Picture { MimeType = mimeType, SeoFilename = CommonHelper.GetSeName(seoFilename), AltAttribute = altAttribute, TitleAttribute = titleAttribute, IsNew = isNew };
+            var picture = new Picture { MimeType = mimeType, SeoFilename = CommonHelper.GetSeName(seoFilename) };
             await pictureRepository.InsertAsync(picture);
             await pictureBinaryRepository.InsertAsync(new PictureBinary { PictureId = picture.Id, BinaryData = pictureBinary });
 
@@ -37,28 +37,23 @@ namespace Nop.Services.Media
         public Task<string> GetPictureSeNameAsync(string name) => Task.FromResult(CommonHelper.GetSeName(name));
 
         /// <summary>The product's pictures in their display order.</summary>
-        public async Task<IList<Picture>> GetPicturesByProductIdAsync(int productId, int recordsToReturn = 0)
-        {
-            var query = from pp in productPictureRepository.Table
-                        join p in pictureRepository.Table on pp.PictureId equals p.Id
-                        where pp.ProductId == productId
-                        orderby pp.DisplayOrder, pp.Id
-                        select p;
+        public async Task<IList<Picture>> GetPicturesByProductIdAsync(int productId) =>
+            await (from pp in productPictureRepository.Table
+                   join p in pictureRepository.Table on pp.PictureId equals p.Id
+                   where pp.ProductId == productId
+                   orderby pp.DisplayOrder, pp.Id
+                   select p).ToListAsync();
 
-            return await (recordsToReturn > 0 ? query.Take(recordsToReturn) : query).ToListAsync();
-        }
-
-        public async Task<string> GetPictureUrlAsync(int pictureId, int targetSize = 0, bool showDefaultPicture = true, string storeLocation = null)
+        public async Task<string> GetPictureUrlAsync(int pictureId)
         {
             var picture = await GetPictureByIdAsync(pictureId);
             if (picture == null)
                 return string.Empty;
 
             var extension = picture.MimeType?.Split('/').Last() ?? "jpeg";
-            var size = targetSize > 0 ? $"_{targetSize}" : string.Empty;
-            var name = string.IsNullOrEmpty(picture.SeoFilename) ? $"{picture.Id:0000000}{size}" : $"{picture.Id:0000000}_{picture.SeoFilename}{size}";
+            var name = string.IsNullOrEmpty(picture.SeoFilename) ? $"{picture.Id:0000000}" : $"{picture.Id:0000000}_{picture.SeoFilename}";
 
-            return $"{storeLocation ?? webHelper.GetStoreLocation()}images/thumbs/{name}.{extension}";
+            return $"{webHelper.GetStoreLocation()}images/thumbs/{name}.{extension}";
         }
     }
 }
@@ -67,15 +62,15 @@ namespace Nop.Services.Seo
 {
     public interface IUrlRecordService
     {
-        Task<string> GetSeNameAsync<T>(T entity, int? languageId = null, bool returnDefaultValue = true, bool ensureTwoPublishedLanguages = true) where T : BaseEntity, ISlugSupported;
+        Task<string> GetSeNameAsync<T>(T entity) where T : BaseEntity, ISlugSupported;
         Task<string> ValidateSeNameAsync<T>(T entity, string seName, string name, bool ensureNotEmpty) where T : BaseEntity, ISlugSupported;
         Task SaveSlugAsync<T>(T entity, string slug, int languageId) where T : BaseEntity, ISlugSupported;
     }
 
     public class UrlRecordService(IRepository<UrlRecord> urlRecordRepository) : IUrlRecordService
     {
-        public async Task<string> GetSeNameAsync<T>(T entity, int? languageId = null, bool returnDefaultValue = true, bool ensureTwoPublishedLanguages = true) where T : BaseEntity, ISlugSupported =>
-            (await GetActiveAsync(entity, languageId ?? 0))?.Slug ?? string.Empty;
+        public async Task<string> GetSeNameAsync<T>(T entity) where T : BaseEntity, ISlugSupported =>
+            (await GetActiveAsync(entity, 0))?.Slug ?? string.Empty;
 
         /// <summary>A slug made from the name when none is given, made unique with a numbered suffix.</summary>
         public async Task<string> ValidateSeNameAsync<T>(T entity, string seName, string name, bool ensureNotEmpty) where T : BaseEntity, ISlugSupported

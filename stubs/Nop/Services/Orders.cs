@@ -16,7 +16,7 @@ namespace Nop.Services.Orders
         Task<IList<Order>> GetOrdersByIdsAsync(int[] orderIds);
         Task<Order> GetOrderByOrderItemAsync(int orderItemId);
         Task UpdateOrderAsync(Order order);
-        Task<IList<OrderItem>> GetOrderItemsAsync(int orderId, bool? isNotReturnable = null, bool? isShipEnabled = null, int vendorId = 0);
+        Task<IList<OrderItem>> GetOrderItemsAsync(int orderId);
         Task<IList<OrderNote>> GetOrderNotesByOrderIdAsync(int orderId, bool? displayToCustomer = null);
         Task InsertOrderNoteAsync(OrderNote orderNote);
     }
@@ -33,7 +33,7 @@ namespace Nop.Services.Orders
 
         public Task UpdateOrderAsync(Order order) => orderRepository.UpdateAsync(order);
 
-        public Task<IList<OrderItem>> GetOrderItemsAsync(int orderId, bool? isNotReturnable = null, bool? isShipEnabled = null, int vendorId = 0) =>
+        public Task<IList<OrderItem>> GetOrderItemsAsync(int orderId) =>
             orderItemRepository.GetAllAsync(query => query.Where(oi => oi.OrderId == orderId).OrderBy(oi => oi.Id));
 
         public Task<IList<OrderNote>> GetOrderNotesByOrderIdAsync(int orderId, bool? displayToCustomer = null) =>
@@ -109,12 +109,12 @@ namespace Nop.Services.Shipping
 
     public interface IShippingService
     {
-        Task<IList<ShippingMethod>> GetAllShippingMethodsAsync(int? filterByCountryId = null);
+        Task<IList<ShippingMethod>> GetAllShippingMethodsAsync();
     }
 
     public class ShippingService(IRepository<ShippingMethod> shippingMethodRepository) : IShippingService
     {
-        public Task<IList<ShippingMethod>> GetAllShippingMethodsAsync(int? filterByCountryId = null) =>
+        public Task<IList<ShippingMethod>> GetAllShippingMethodsAsync() =>
             shippingMethodRepository.GetAllAsync(query => query.OrderBy(sm => sm.DisplayOrder).ThenBy(sm => sm.Id));
     }
 

@@ -62,31 +62,23 @@ namespace Nop.Web.Framework.Models
 
 namespace Nop.Web.Framework.Mvc.ModelBinding
 {
-    public sealed class NopResourceDisplayNameAttribute(string resourceKey) : DisplayNameAttribute(resourceKey)
-    {
-        public string ResourceKey { get; } = resourceKey;
-    }
+    public sealed class NopResourceDisplayNameAttribute(string resourceKey) : DisplayNameAttribute(resourceKey);
 }
 
 namespace Nop.Web.Framework.Mvc.Routing
 {
     public interface INopUrlHelper
     {
-        Task<string> RouteGenericUrlAsync<TEntity>(object values = null, string protocol = null, string host = null, string fragment = null)
-            where TEntity : BaseEntity, ISlugSupported;
+        Task<string> RouteGenericUrlAsync<TEntity>(object values, string protocol = null) where TEntity : BaseEntity, ISlugSupported;
     }
 
     /// <summary>An entity's public URL is its slug at the store's root.</summary>
     public class NopUrlHelper(IHttpContextAccessor httpContextAccessor) : INopUrlHelper
     {
-        public Task<string> RouteGenericUrlAsync<TEntity>(object values = null, string protocol = null, string host = null, string fragment = null)
-            where TEntity : BaseEntity, ISlugSupported
+        public Task<string> RouteGenericUrlAsync<TEntity>(object values, string protocol = null) where TEntity : BaseEntity, ISlugSupported
         {
-            var url = $"/{new RouteValueDictionary(values)["SeName"]}" + (string.IsNullOrEmpty(fragment) ? string.Empty : $"#{fragment}");
-            if (!string.IsNullOrEmpty(protocol))
-                url = $"{protocol}://{host ?? httpContextAccessor.HttpContext?.Request.Host.Value}{url}";
-
-            return Task.FromResult(url);
+            var url = $"/{new RouteValueDictionary(values)["SeName"]}";
+            return Task.FromResult(string.IsNullOrEmpty(protocol) ? url : $"{protocol}://{httpContextAccessor.HttpContext?.Request.Host.Value}{url}");
         }
     }
 }

@@ -10,7 +10,6 @@ public class Currency : BaseEntity
     public decimal Rate { get; set; }
     public bool LimitedToStores { get; set; }
     public bool Published { get; set; }
-    public int DisplayOrder { get; set; }
 }
 
 public class CurrencySettings : ISettings
@@ -21,7 +20,6 @@ public class CurrencySettings : ISettings
 public class MeasureDimension : BaseEntity
 {
     public string Name { get; set; }
-    public string SystemKeyword { get; set; }
 }
 
 public class MeasureWeight : BaseEntity
@@ -40,6 +38,5 @@ public class Country : BaseEntity
 {
     public string Name { get; set; }
     public string TwoLetterIsoCode { get; set; }
-    public string ThreeLetterIsoCode { get; set; }
     public int NumericIsoCode { get; set; }
 }

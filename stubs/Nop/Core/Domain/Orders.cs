@@ -10,7 +10,6 @@ namespace Nop.Core.Domain.Orders
     public class Order : BaseEntity
     {
         public Guid OrderGuid { get; set; }
-        public int StoreId { get; set; }
         public int CustomerId { get; set; }
         public int CustomerLanguageId { get; set; }
         public int? ShippingAddressId { get; set; }

@@ -9,7 +9,6 @@ public class Shipment : BaseEntity
     public string TrackingNumber { get; set; }
     public decimal? TotalWeight { get; set; }
     public DateTime? ShippedDateUtc { get; set; }
-    public DateTime? DeliveryDateUtc { get; set; }
     public string AdminComment { get; set; }
     public DateTime CreatedOnUtc { get; set; }
 }
@@ -19,13 +18,11 @@ public class ShipmentItem : BaseEntity
     public int ShipmentId { get; set; }
     public int OrderItemId { get; set; }
     public int Quantity { get; set; }
-    public int WarehouseId { get; set; }
 }
 
 public class ShippingMethod : BaseEntity
 {
     public string Name { get; set; }
-    public string Description { get; set; }
     public int DisplayOrder { get; set; }
 }
 
