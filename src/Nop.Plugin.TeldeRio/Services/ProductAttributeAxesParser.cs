@@ -9,7 +9,6 @@ namespace Nop.Plugin.TeldeRio.Services;
 /// </summary>
 public partial class ProductAttributeAxesParser : IProductAttributeAxesParser
 {
-
     public ProductAttributeAxesParser(IProductAttributeService productAttributeService)
     {
         _productAttributeService = productAttributeService;
