@@ -5,7 +5,9 @@ namespace Nop.Core;
 
 public static class CommonHelper
 {
-    public static T To<T>(string value) => (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(value);
+    public static object To(string value, Type destinationType) => TypeDescriptor.GetConverter(destinationType).ConvertFromInvariantString(value);
+
+    public static T To<T>(string value) => (T)To(value, typeof(T));
 
     public static string ToString(object value) => value == null ? null : TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value);
 

@@ -1,5 +1,4 @@
 // Stand-in for nopCommerce 4.70 (Nop.Services.*): directory, customer, store, setting, attribute, log, permission and plugin services.
-using System.ComponentModel;
 using Nop.Core;
 using Nop.Core.Configuration;
 using Nop.Core.Domain.Common;
@@ -149,7 +148,7 @@ namespace Nop.Services.Configuration
             {
                 var row = rows.FirstOrDefault(s => s.Name == GetKey(type, property.Name));
                 if (row != null)
-                    property.SetValue(settings, TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(row.Value));
+                    property.SetValue(settings, CommonHelper.To(row.Value, property.PropertyType));
             }
 
             return settings;
