@@ -3,16 +3,15 @@ using System.Net;
 using Microsoft.AspNetCore.Mvc;
 using Nop.Services.Configuration;
 using Nop.Services.Plugins;
+using Nop.Web.Controllers;
 using Nop.Web.Framework;
 using Nop.Web.Infrastructure;
 
 namespace Nop.Web.Areas.Admin.Controllers;
 
 [Area(AreaNames.ADMIN)]
-public abstract class BaseAdminController : Controller
+public abstract class BaseAdminController : BaseController
 {
-    protected IActionResult Page(string title, string body = null) =>
-        Content($"<!DOCTYPE html><html><head><title>{WebUtility.HtmlEncode(title)}</title></head><body><h1>{WebUtility.HtmlEncode(title)}</h1>{body}</body></html>", "text/html");
 }
 
 public class PluginController(IReadOnlyList<PluginDescriptor> plugins, ISettingService settingService) : BaseAdminController
