@@ -14,6 +14,10 @@ namespace Nop.Plugin.TeldeRio.Services
             if (specificationAttributes is not null)
             {
                 var productSpecificationAttributes = await specificationAttributeService.GetProductSpecificationAttributesAsync(productId, 0);
+                var displayOrderCounter = productSpecificationAttributes is not null
+                    ? productSpecificationAttributes.Aggregate(0,
+                        (acc, psa) => acc < psa.DisplayOrder ? psa.DisplayOrder : acc)
+                    : 10;
 
                 foreach (var pair in specificationAttributes)
                 {
@@ -37,11 +41,6 @@ namespace Nop.Plugin.TeldeRio.Services
                                 specificationAttributeId))
                         ?.Select(spao => spao.Id);
 
-                    var displayOrderCounter = productSpecificationAttributes is not null
-                        ? productSpecificationAttributes.Aggregate(0,
-                            (acc, psa) => acc < psa.DisplayOrder ? psa.DisplayOrder : acc)
-                        : 10;
-                    
                     if (pair.Value is not null && pair.Value.Any())
                     {
                         var specificationAttributesRequest = pair.Value.ToArray();

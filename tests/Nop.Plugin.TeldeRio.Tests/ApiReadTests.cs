@@ -99,7 +99,8 @@ public class ApiReadTests(StoreFactory store) : IClassFixture<StoreFactory>
 
         var order = (await store.GetAsync("/telderio/Order/ByIds?orderIds=1")).Single();
         Assert.Equal(("anna@example.com", "DE"), ((string)order["customer"]["email"], (string)order["customer"]["countryId"]));
-        Assert.Equal(("Berlin", "DE"), ((string)order["shippingAddress"]["cityName"], (string)order["shippingAddress"]["countryIsoIdAlphabetic"]));
+        var address = order["shippingAddress"];
+        Assert.Equal(("Berlin", "Berlin", "DE"), ((string)address["cityName"], (string)address["stateOrProvince"], (string)address["countryIsoIdAlphabetic"]));
         Assert.Equal(new[] { "TS-CLASSIC", "BOOK-TRAVEL" }, order["items"].Select(i => (string)i["sku"]));
         Assert.Equal("L", (string)order["items"][0]["axes"].Single()["values"].Single()["value"]);
         Assert.Equal(("Ground", "Thank you for your order"), ((string)order["items"][0]["shippingMethod"], (string)order["orderNotes"]));

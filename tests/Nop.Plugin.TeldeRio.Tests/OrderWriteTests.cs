@@ -75,7 +75,7 @@ public class OrderWriteTests(OrderStoreFactory store) : IClassFixture<OrderStore
         Assert.Equal((OrderStatus.Complete, ShippingStatus.Shipped), (order.OrderStatus, order.ShippingStatus));
         Assert.Equal(2m, (await store.RowsAsync<Shipment>(s => s.OrderId == 2)).Single().TotalWeight);
         Assert.Equal(2, (await store.RowsAsync<QueuedEmail>(e => e.Subject == "Your order #2 has been shipped")).Count);
-        Assert.Equal("https://track.example/TRK-2", (await store.RowsAsync<ShipmentTracking>(t => t.TrackingNumber == "TRK-2")).Single().TrackingUrl);
+        Assert.Equal("https://other.example/TRK-2", (await store.RowsAsync<ShipmentTracking>(t => t.TrackingNumber == "TRK-2")).Single().TrackingUrl);
 
         await ShipAsync(2, 30, shipment with { totalWeight = 2m });
         Assert.Equal(2, (await store.RowsAsync<QueuedEmail>(e => e.Subject == "Your order #2 has been shipped")).Count);

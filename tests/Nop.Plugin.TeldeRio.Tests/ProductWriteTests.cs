@@ -33,7 +33,7 @@ public class ProductWriteTests(StoreFactory store, PictureServer pictures) : ICl
             manufacturers = new[] { "Northwind Apparel" },
             specificationAttributes = new Dictionary<int, object[]> { [1] = [new { attributeTypeId = 0, specificationAttributeOptionId = 2 }] },
             shippingOptions = new { isShippingEnabled = true, deliveryDateId = 2, weight = 0.8m, shippingMethod = new[] { new { name = "Ground" } } },
-            pictures = new[] { new { url = pictures.Url("hoodie-front") }, new { url = pictures.Url("hoodie-back") } },
+            pictures = new[] { new { url = pictures.Url("hoodie-front") }, new { url = pictures.Url("missing/hoodie-side") }, new { url = pictures.Url("hoodie-back") } },
             variationAxes = new[] { Axis("Color", "Red", "Blue") },
             variations = new object[]
             {
@@ -89,6 +89,15 @@ public class ProductWriteTests(StoreFactory store, PictureServer pictures) : ICl
     }
 
     [Fact]
+    public async Task Post_AnswersAServerErrorWithoutItsDetails()
+    {
+        var response = await store.SendAsync(HttpMethod.Post, "/telderio/Product/Post", new { name = "Plain Scarf", sku = "SCARF", variationAxes = new[] { new { name = "Color" } } });
+
+        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        Assert.Empty(await response.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
     public async Task Put_ChangesOnlyTheGivenFields()
     {
         var id = await PostAsync(new { name = "Reading Lamp", sku = "LAMP-R", gtin = "111", description = "Bright", quantity = 3, priceRRP = 20m,
@@ -138,17 +147,21 @@ public class ProductWriteTests(StoreFactory store, PictureServer pictures) : ICl
             new { sku = "JACKET-XL", quantity = 1, axes = new[] { Axis("Size", "XL") } }
         } });
 
-        Assert.Equal(new[] { "JACKET-L", "JACKET-XL" }, Values((await GetAsync(id))["variations"], "sku"));
+        var product = await GetAsync(id);
+        Assert.Equal(new[] { "JACKET-L", "JACKET-XL" }, Values(product["variations"], "sku"));
+        Assert.Equal(new[] { "S", "L", "XL" }, Values(product["variationAxes"].Single()["values"], "value"));
     }
 
     [Fact]
     public async Task Put_ResyncsCategoriesManufacturersSpecificationsAndPictures()
     {
+        var hidden = new Category { Name = "Archive", Published = false };
+        await store.InsertAsync(hidden);
         var id = await PostAsync(new
         {
             name = "Atlas",
             sku = "BOOK-ATLAS",
-            categoryIds = new[] { 1, 4 },
+            categoryIds = new[] { 1, 4, hidden.Id },
             manufacturers = new[] { "Globe Press" },
             specificationAttributes = new Dictionary<int, object[]>
             {
@@ -161,7 +174,7 @@ public class ProductWriteTests(StoreFactory store, PictureServer pictures) : ICl
         await PutAsync(new
         {
             id,
-            categoryIds = new[] { 4, 3, 999 },
+            categoryIds = new[] { 4, 3, 999, hidden.Id },
             manufacturers = new[] { "Map House" },
             specificationAttributes = new Dictionary<int, object[]>
             {
@@ -173,6 +186,7 @@ public class ProductWriteTests(StoreFactory store, PictureServer pictures) : ICl
 
         var product = await GetAsync(id);
         Assert.Equal(new[] { 4, 3 }, product["categoryIds"].Select(c => (int)c));
+        Assert.Single(await store.RowsAsync<ProductCategory>(pc => pc.ProductId == id && pc.CategoryId == hidden.Id));
         var specification = product["specificationAttributes"]["1"].Single();
         Assert.Equal((10, "Paper"), ((int)specification["attributeTypeId"], (string)specification["customValue"]));
         Assert.Null(product["specificationAttributes"]["2"]);
@@ -180,6 +194,10 @@ public class ProductWriteTests(StoreFactory store, PictureServer pictures) : ICl
         Assert.Equal("atlas-new", Encoding.UTF8.GetString((await store.RowsAsync<PictureBinary>(b => b.PictureId == picture)).Single().BinaryData));
         var manufacturers = await store.RowsAsync<ProductManufacturer>(pm => pm.ProductId == id);
         Assert.Equal("Map House", (await store.RowsAsync<Manufacturer>(m => m.Id == manufacturers.Single().ManufacturerId)).Single().Name);
+
+        await PutAsync(new { id, manufacturers = new[] { "Map" } });
+        manufacturers = await store.RowsAsync<ProductManufacturer>(pm => pm.ProductId == id);
+        Assert.Equal("Map", (await store.RowsAsync<Manufacturer>(m => m.Id == manufacturers.Single().ManufacturerId)).Single().Name);
 
         await PutAsync(new { id, manufacturers = Array.Empty<string>() });
         Assert.Empty(await store.RowsAsync<ProductManufacturer>(pm => pm.ProductId == id));

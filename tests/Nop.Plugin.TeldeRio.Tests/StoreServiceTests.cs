@@ -75,7 +75,7 @@ public class StoreServiceTests(StoreFactory store) : IClassFixture<StoreFactory>
     }
 
     [Fact]
-    public async Task ShipmentTracker_KeepsTheFirstUrlOfATrackingNumber()
+    public async Task ShipmentTracker_KeepsTheLatestUrlOfATrackingNumber()
     {
         await WithServicesAsync(async services =>
         {
@@ -84,7 +84,7 @@ public class StoreServiceTests(StoreFactory store) : IClassFixture<StoreFactory>
             await tracker.SetTrackingNumberByTrackingUrlAsync("TRK-9", "https://other.example/TRK-9");
             await tracker.SetTrackingNumberByTrackingUrlAsync("TRK-10", "");
 
-            Assert.Equal("https://track.example/TRK-9", await tracker.GetTrackingUrlByTrackingNumberAsync("TRK-9"));
+            Assert.Equal("https://other.example/TRK-9", await tracker.GetTrackingUrlByTrackingNumberAsync("TRK-9"));
             Assert.Null(await tracker.GetTrackingUrlByTrackingNumberAsync("TRK-10"));
             return 0;
         });

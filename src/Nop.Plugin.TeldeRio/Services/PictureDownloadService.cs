@@ -32,6 +32,7 @@ public class PictureDownloadService : IPictureDownloadService
 
             using (response)
             {
+                response.EnsureSuccessStatusCode();
                 var pictureInBinary = await response.Content.ReadAsByteArrayAsync();
                 var pictureMimeType = response.Content.Headers.ContentType.MediaType;
                 var picture = await _pictureService.InsertPictureAsync(

@@ -153,7 +153,7 @@ public class PictureSourceService : IPictureSourceService
                     await _cacheManager.RemoveAsync(key);
                 }
 
-                if (index > PAGE_SIZE)
+                if (index >= PAGE_SIZE - 1)
                 {
                     break;
                 }

@@ -34,5 +34,10 @@ public class ShipmentTrackerService : IShipmentTrackerService
         {
             await _repository.InsertAsync(new ShipmentTracking { TrackingNumber = trackingNumber, TrackingUrl = trackingUrl });
         }
+        else
+        {
+            record.TrackingUrl = trackingUrl;
+            await _repository.UpdateAsync(record);
+        }
     }
 }

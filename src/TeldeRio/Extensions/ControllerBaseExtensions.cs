@@ -7,6 +7,6 @@ public static class ControllerBaseExtensions
 {
     public static IActionResult InternalServerError(this ControllerBase controller, Exception ex)
     {
-        return controller.StatusCode(StatusCodes.Status500InternalServerError, ex);
+        return controller.StatusCode(StatusCodes.Status500InternalServerError);
     }
 }

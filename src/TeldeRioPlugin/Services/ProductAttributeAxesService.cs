@@ -80,13 +80,14 @@ public class ProductAttributeAxesService(IProductAttributeService productAttribu
 
             if (pa is null)
             {
-                // Create new axis
-                pa = new ProductAttribute()
+                // Create new axis, or use the store's attribute of that name
+                pa = (await _productAttributeService.GetAllProductAttributesAsync()).FirstOrDefault(x => x.Name == va.Name) ?? new ProductAttribute()
                 {
                     Name = va.Name,
                 };
                 
-                await _productAttributeService.InsertProductAttributeAsync(pa);
+                if (pa.Id == 0)
+                    await _productAttributeService.InsertProductAttributeAsync(pa);
 
 
                 pam = new ProductAttributeMapping()
@@ -97,6 +98,7 @@ public class ProductAttributeAxesService(IProductAttributeService productAttribu
                     ProductId = productId,
                 };
                 await _productAttributeService.InsertProductAttributeMappingAsync(pam);
+                pams.Add(pam);
                 
                 pavs = new List<ProductAttributeValue>();
             }
@@ -119,6 +121,10 @@ public class ProductAttributeAxesService(IProductAttributeService productAttribu
                 }
 
             });
+
+            // Delete values that the axis no longer has
+            foreach (var pav in pavs.Where(x => !va.Values.Any(vav => vav.Value == x.Name)).ToList())
+                await _productAttributeService.DeleteProductAttributeValueAsync(pav);
         });
     }
 }

@@ -18,7 +18,7 @@ public class ProductCategoriesService(ICategoryService categoryService) : IProdu
         var categoryIdsAsList = categoryIds.Where(categoryId => categories.Any(c => c.Id == categoryId)).ToList();
         // Retrieve existing product categories
         IList<ProductCategory> productCategories =
-            await _categoryService.GetProductCategoriesByProductIdAsync(productId: productId, showHidden: false);
+            await _categoryService.GetProductCategoriesByProductIdAsync(productId: productId, showHidden: true);
 
         // Determine which categories to update and which to delete
         List<int> existing = productCategories.Select(pc => pc.CategoryId).Intersect(categoryIdsAsList).ToList();

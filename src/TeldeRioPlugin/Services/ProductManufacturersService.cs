@@ -23,7 +23,7 @@ public class ProductManufacturersService(IManufacturerService manufacturerServic
 
             foreach (string name in manufacturers)
             {
-                var m = (await _manufacturerService.GetAllManufacturersAsync(name))?.FirstOrDefault();
+                var m = (await _manufacturerService.GetAllManufacturersAsync(name))?.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
 
                 if (m is null)
                 {
@@ -43,6 +43,7 @@ public class ProductManufacturersService(IManufacturerService manufacturerServic
                         DisplayOrder = 100
                     };
                     await _manufacturerService.InsertProductManufacturerAsync(pm);
+                    dctPms[m.Id] = pm;
                 }
 
                 // tidy up

@@ -45,8 +45,11 @@ public class CategoryService(IRepository<Category> categoryRepository, IReposito
     public Task<IList<Category>> GetCategoriesByIdsAsync(int[] categoryIds) =>
         categoryRepository.GetAllAsync(query => query.Where(c => categoryIds.Contains(c.Id) && !c.Deleted));
 
+    /// <summary>The product's category mappings; without showHidden, only those of published categories.</summary>
     public Task<IList<ProductCategory>> GetProductCategoriesByProductIdAsync(int productId, bool showHidden = false) =>
-        productCategoryRepository.GetAllAsync(query => query.Where(pc => pc.ProductId == productId).OrderBy(pc => pc.DisplayOrder).ThenBy(pc => pc.Id));
+        productCategoryRepository.GetAllAsync(query => query
+            .Where(pc => pc.ProductId == productId && (showHidden || categoryRepository.Table.Any(c => c.Id == pc.CategoryId && c.Published && !c.Deleted)))
+            .OrderBy(pc => pc.DisplayOrder).ThenBy(pc => pc.Id));
 
     public Task<ProductCategory> GetProductCategoryByIdAsync(int productCategoryId) => productCategoryRepository.GetByIdAsync(productCategoryId);
 
@@ -164,6 +167,7 @@ public interface IProductAttributeParser
 public interface IProductAttributeService
 {
     Task<ProductAttribute> GetProductAttributeByIdAsync(int productAttributeId);
+    Task<IPagedList<ProductAttribute>> GetAllProductAttributesAsync(int pageIndex = 0, int pageSize = int.MaxValue);
     Task InsertProductAttributeAsync(ProductAttribute productAttribute);
     Task<IList<ProductAttributeMapping>> GetProductAttributeMappingsByProductIdAsync(int productId);
     Task<ProductAttributeMapping> GetProductAttributeMappingByIdAsync(int productAttributeMappingId);
@@ -171,6 +175,7 @@ public interface IProductAttributeService
     Task DeleteProductAttributeMappingAsync(ProductAttributeMapping productAttributeMapping);
     Task<IList<ProductAttributeValue>> GetProductAttributeValuesAsync(int productAttributeMappingId);
     Task InsertProductAttributeValueAsync(ProductAttributeValue productAttributeValue);
+    Task DeleteProductAttributeValueAsync(ProductAttributeValue productAttributeValue);
     Task<IList<ProductAttributeCombination>> GetAllProductAttributeCombinationsAsync(int productId);
     Task InsertProductAttributeCombinationAsync(ProductAttributeCombination combination);
     Task UpdateProductAttributeCombinationAsync(ProductAttributeCombination combination);
@@ -189,6 +194,9 @@ public class ProductAttributeService(
     IRepository<ProductAttributeCombinationPicture> combinationPictureRepository) : IProductAttributeService
 {
     public Task<ProductAttribute> GetProductAttributeByIdAsync(int productAttributeId) => productAttributeRepository.GetByIdAsync(productAttributeId);
+
+    public async Task<IPagedList<ProductAttribute>> GetAllProductAttributesAsync(int pageIndex = 0, int pageSize = int.MaxValue) =>
+        new PagedList<ProductAttribute>(await productAttributeRepository.GetAllAsync(query => query.OrderBy(pa => pa.Id)), pageIndex, pageSize);
 
     public Task InsertProductAttributeAsync(ProductAttribute productAttribute) => productAttributeRepository.InsertAsync(productAttribute);
 
@@ -211,6 +219,8 @@ public class ProductAttributeService(
         valueRepository.GetAllAsync(query => query.Where(pav => pav.ProductAttributeMappingId == productAttributeMappingId).OrderBy(pav => pav.DisplayOrder).ThenBy(pav => pav.Id));
 
     public Task InsertProductAttributeValueAsync(ProductAttributeValue productAttributeValue) => valueRepository.InsertAsync(productAttributeValue);
+
+    public Task DeleteProductAttributeValueAsync(ProductAttributeValue productAttributeValue) => valueRepository.DeleteAsync(productAttributeValue);
 
     public Task<IList<ProductAttributeCombination>> GetAllProductAttributeCombinationsAsync(int productId) =>
         combinationRepository.GetAllAsync(query => query.Where(pac => pac.ProductId == productId).OrderBy(pac => pac.Id));

@@ -46,6 +46,12 @@ namespace Nop.Services.Directory
 
     public interface IStateProvinceService
     {
+        Task<StateProvince> GetStateProvinceByIdAsync(int stateProvinceId);
+    }
+
+    public class StateProvinceService(IRepository<StateProvince> stateProvinceRepository) : IStateProvinceService
+    {
+        public Task<StateProvince> GetStateProvinceByIdAsync(int stateProvinceId) => stateProvinceRepository.GetByIdAsync(stateProvinceId);
     }
 }
 

@@ -111,6 +111,9 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
                     destination.CountryISOIdAlphabetic = country.TwoLetterIsoCode;
                     destination.CountryName = country.Name;
                 }
+
+                if (source.StateProvinceId.HasValue)
+                    destination.StateOrProvince = EngineContext.Current.Resolve<IStateProvinceService>().GetStateProvinceByIdAsync((int)source.StateProvinceId).Result?.Name;
             });
 
         CreateMap<DeliveryDate, DeliveryDateViewModel>();

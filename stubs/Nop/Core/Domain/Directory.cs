@@ -1,4 +1,4 @@
-// Stand-in for nopCommerce 4.70 (Nop.Core.Domain.Directory): currencies, measures and countries.
+// Stand-in for nopCommerce 4.70 (Nop.Core.Domain.Directory): currencies, measures, countries and their states.
 using Nop.Core.Configuration;
 
 namespace Nop.Core.Domain.Directory;
@@ -39,4 +39,9 @@ public class Country : BaseEntity
     public string Name { get; set; }
     public string TwoLetterIsoCode { get; set; }
     public int NumericIsoCode { get; set; }
+}
+
+public class StateProvince : BaseEntity
+{
+    public string Name { get; set; }
 }

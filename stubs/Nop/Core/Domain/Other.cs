@@ -31,6 +31,7 @@ namespace Nop.Core.Domain.Common
         public string Email { get; set; }
         public string PhoneNumber { get; set; }
         public int? CountryId { get; set; }
+        public int? StateProvinceId { get; set; }
         public string County { get; set; }
         public string City { get; set; }
         public string Address1 { get; set; }
