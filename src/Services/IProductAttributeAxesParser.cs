@@ -2,7 +2,7 @@ using Nop.Plugin.TeldeRio.Models;
 
 namespace Nop.Plugin.TeldeRio.Services;
 
-public partial interface IProductAttributeAxesParser
+public interface IProductAttributeAxesParser
 {
     Task<List<AxisModel>> ParseAxesAsync(string attributesXml);
 }

@@ -1,7 +1,0 @@
-using Nop.Plugin.TeldeRio.Models;
-
-namespace Nop.Plugin.TeldeRio.Services;
-
-public partial interface IProductAttributeAxesParser
-{
-}
