@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Primitives;
+using Nop.Plugin.TeldeRio.Infrastructure;
 using Nop.Services.Configuration;
 
 namespace Nop.Plugin.TeldeRio.Attributes;
@@ -13,7 +14,7 @@ public class TeldeRioAuthenticationAttribute : ActionFilterAttribute
     public override async Task OnActionExecutionAsync(ActionExecutingContext context, ActionExecutionDelegate next)
     {
         context.HttpContext.Response.Headers.Append("Nop-Version", "4.70");
-        context.HttpContext.Response.Headers.Append("Plugin-Version", "0.0.1");
+        context.HttpContext.Response.Headers.Append("Plugin-Version", Constants.CURRENT_VERSION);
 
         if (context.HttpContext.Request.Query.TryGetValue(TOKEN, out var providedToken))
         {

@@ -5,6 +5,7 @@ using Nop.Data.Mapping;
 
 using Nop.Plugin.TeldeRio.Domain;
 using Nop.Plugin.TeldeRio.Core.Domain;
+using Nop.Plugin.TeldeRio.Infrastructure;
 
 namespace Nop.Plugin.TeldeRio.Mapping;
 
@@ -13,9 +14,9 @@ public class NameCompatibility : INameCompatibility
 
     public Dictionary<Type, string> TableNames => new()
     {
-        { typeof(ExternalPicture), "Telderio__ExternalPicture" },
-        { typeof(PictureToPictureSource), "Telderio__PictureToPictureSource" },
-        { typeof(ShipmentTracking), "Telderio__ShipmentTracking" },
+        { typeof(ExternalPicture), Constants.Db.TableName.EXTERNAL_PICTURE },
+        { typeof(PictureToPictureSource), Constants.Db.TableName.PICTURE_TO_PICTURE_SOURCE },
+        { typeof(ShipmentTracking), Constants.Db.TableName.SHIPMENT_TRACKING },
     };
     
     public Dictionary<(Type, string), string> ColumnName => new();

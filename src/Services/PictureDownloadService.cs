@@ -1,4 +1,5 @@
 using Nop.Plugin.TeldeRio.Core.Services;
+using Nop.Plugin.TeldeRio.Infrastructure;
 using Nop.Services.Logging;
 using Nop.Services.Media;
 
@@ -50,7 +51,7 @@ public class PictureDownloadService : IPictureDownloadService
         catch (Exception exc)
         {
             await _logger.ErrorAsync(
-                $"TeldeRio: Picture failure for url: '{productPictureUrl}' [#3010]",
+                $"{Constants.LogErrorCodes.PREFIX} Picture failure for url: '{productPictureUrl}' {Constants.LogErrorCodes.PICTURE_DOWNLOAD}",
                 exc
             );
             return 0;

@@ -3,6 +3,7 @@ using Nop.Data;
 using Nop.Plugin.TeldeRio.Core.Domain;
 using Nop.Plugin.TeldeRio.Core.Services;
 using Nop.Plugin.TeldeRio.Domain;
+using Nop.Plugin.TeldeRio.Infrastructure;
 using Nop.Plugin.TeldeRio.Models;
 using Nop.Services.Logging;
 using Nop.Services.Media;
@@ -169,7 +170,7 @@ public class PictureSourceService : IPictureSourceService
         catch (Exception exc)
         {
             await _logger.ErrorAsync(
-                $"TeldeRio: Error when generating source picture for type {type} [#3000]",
+                $"{Constants.LogErrorCodes.PREFIX} Error when generating source picture for type {type} {Constants.LogErrorCodes.PICTURE_GENERATION}",
                 exc
             );
         }

@@ -4,6 +4,7 @@ using Nop.Core.Events;
 using Nop.Plugin.TeldeRio.Attributes;
 using Nop.Plugin.TeldeRio.Core.Services;
 using Nop.Plugin.TeldeRio.Extensions;
+using Nop.Plugin.TeldeRio.Infrastructure;
 using Nop.Plugin.TeldeRio.Models;
 using Nop.Plugin.TeldeRio.Models.Order;
 using Nop.Plugin.TeldeRio.Services;
@@ -212,7 +213,7 @@ public class OrderController : BasePluginController
         }
         catch (Exception ex)
         {
-            await logger.ErrorAsync("TeldeRio: Error when marking order as shipped [#1000]", ex);
+            await logger.ErrorAsync($"{Constants.LogErrorCodes.PREFIX} Error when marking order as shipped {Constants.LogErrorCodes.ORDER_SHIPMENT}", ex);
             return this.InternalServerError(ex);
         }
     }
@@ -249,7 +250,7 @@ public class OrderController : BasePluginController
                         {
                             var product = await productService.GetProductByIdAsync(orderItem.ProductId);
                             await productService.AdjustInventoryAsync(product, -orderLine.Quantity, orderItem.AttributesXml,
-                                "TeldeRio: Order cancellation by API [#1010]");
+                                $"{Constants.StockQuantityHistoryCodes.PREFIX} Order cancellation by API {Constants.StockQuantityHistoryCodes.ORDER_CANCEL}");
                         }
                     }
                 }
@@ -259,7 +260,7 @@ public class OrderController : BasePluginController
         }
         catch (Exception ex)
         {
-            await logger.ErrorAsync("TeldeRio: Error when cancelling order [#1010]", ex);
+            await logger.ErrorAsync($"{Constants.LogErrorCodes.PREFIX} Error when cancelling order {Constants.LogErrorCodes.ORDER_CANCEL}", ex);
             return this.InternalServerError(ex);
         }
     }

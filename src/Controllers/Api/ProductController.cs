@@ -6,6 +6,7 @@ using Nop.Core.Domain.Tax;
 using Nop.Plugin.TeldeRio.Attributes;
 using Nop.Plugin.TeldeRio.Core.Services;
 using Nop.Plugin.TeldeRio.Extensions;
+using Nop.Plugin.TeldeRio.Infrastructure;
 using Nop.Plugin.TeldeRio.Models;
 using Nop.Plugin.TeldeRio.Services;
 using Nop.Services.Catalog;
@@ -215,7 +216,7 @@ namespace Nop.Plugin.TeldeRio.Controllers.Api
 
                     if (product.ManageInventoryMethod != ManageInventoryMethod.ManageStockByAttributes)
                     {
-                        await productService.AddStockQuantityHistoryEntryAsync(product, adjustment, quantity, 0, "TeldeRio: Product quantity updated by API [#2010]");
+                        await productService.AddStockQuantityHistoryEntryAsync(product, adjustment, quantity, 0, $"{Constants.StockQuantityHistoryCodes.PREFIX} Product quantity updated by API {Constants.StockQuantityHistoryCodes.PRODUCT_UPDATE}");
                     }
                 }
 
@@ -369,7 +370,7 @@ namespace Nop.Plugin.TeldeRio.Controllers.Api
                         product,
                         model.Variations.Cast<ProductVariationBaseEditModel>().ToList(),
                         model.UpdateMode,
-                        "TeldeRio: Product quantity updated by API [#2010]");
+                        $"{Constants.StockQuantityHistoryCodes.PREFIX} Product quantity updated by API {Constants.StockQuantityHistoryCodes.PRODUCT_UPDATE}");
                 }
                 #endregion
 
@@ -380,7 +381,7 @@ namespace Nop.Plugin.TeldeRio.Controllers.Api
             }
             catch (Exception ex)
             {
-                await logger.ErrorAsync("TeldeRio: Error when updating product [#2010]", ex);
+                await logger.ErrorAsync($"{Constants.LogErrorCodes.PREFIX} Error when updating product {Constants.LogErrorCodes.PRODUCT_UPDATE}", ex);
                 return this.InternalServerError(ex);
             }
         }
@@ -515,7 +516,7 @@ namespace Nop.Plugin.TeldeRio.Controllers.Api
 
                 if (inventoryMethod != ManageInventoryMethod.ManageStockByAttributes)
                 {
-                    await productService.AddStockQuantityHistoryEntryAsync(product, quantity, quantity, 0, "TeldeRio: Product quantity updated by API [#2000]");
+                    await productService.AddStockQuantityHistoryEntryAsync(product, quantity, quantity, 0, $"{Constants.StockQuantityHistoryCodes.PREFIX} Product quantity updated by API {Constants.StockQuantityHistoryCodes.PRODUCT_CREATION}");
                 }
 
                 #endregion
@@ -553,7 +554,7 @@ namespace Nop.Plugin.TeldeRio.Controllers.Api
                         product,
                         model.Variations.Cast<ProductVariationBaseEditModel>().ToList(),
                         ProductUpdateModeEnum.Default,
-                        "TeldeRio: Product quantity updated by API [#2000]");
+                        $"{Constants.StockQuantityHistoryCodes.PREFIX} Product quantity updated by API {Constants.StockQuantityHistoryCodes.PRODUCT_CREATION}");
                 }
                 #endregion
 
@@ -568,7 +569,7 @@ namespace Nop.Plugin.TeldeRio.Controllers.Api
             }
             catch (Exception ex)
             {
-                await logger.ErrorAsync("TeldeRio: Error when creating product [#2000]", ex);
+                await logger.ErrorAsync($"{Constants.LogErrorCodes.PREFIX} Error when creating product {Constants.LogErrorCodes.PRODUCT_CREATION}", ex);
                 return this.InternalServerError(ex);
             }
         }
