@@ -20,9 +20,9 @@ public static class IMapperExtensions
         return mapper.Map<Category, CategoryViewModel>(category);
     }
 
-    public static StoreViewModel MapStore(this IMapper mapper, Store country)
+    public static StoreViewModel MapStore(this IMapper mapper, Store store)
     {
-        return mapper.Map<Store, StoreViewModel>(country);
+        return mapper.Map<Store, StoreViewModel>(store);
     }
 
     public static CurrencyViewModel MapCurrency(this IMapper mapper, Currency currency)

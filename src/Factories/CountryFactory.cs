@@ -79,7 +79,7 @@ public partial class CountryFactory : ICountryFactory
 
     #endregion State Province
 
-    #region Address_
+    #region Address
 
     #endregion
 

@@ -16,11 +16,11 @@ public partial interface ICountryFactory
 
     #endregion State Province
 
-    #region Address_
+    #region Address
 
     #endregion
 
-    #region Tax_
+    #region Tax
 
-    #endregion Tax_
+    #endregion Tax
 }

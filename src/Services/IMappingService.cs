@@ -21,5 +21,5 @@ public interface IMappingService
 
     SpecificationAttributeViewModel MapSpecificationAttribute(SpecificationAttribute specificationAttribute);
 
-    StoreViewModel MapStore(Store country);
+    StoreViewModel MapStore(Store store);
 }

@@ -41,8 +41,8 @@ public class MappingService : IMappingService
         return AutoMapperConfiguration.Mapper.Map<SpecificationAttribute, SpecificationAttributeViewModel>(specificationAttribute);
     }
 
-    public StoreViewModel MapStore(Store country)
+    public StoreViewModel MapStore(Store store)
     {
-        return AutoMapperConfiguration.Mapper.Map<Store, StoreViewModel>(country);
+        return AutoMapperConfiguration.Mapper.Map<Store, StoreViewModel>(store);
     }
 }

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
 using Nop.Services.Customers;
 using Nop.Web.Controllers;
+using Nop.Web.Framework;
 
 namespace Nop.Plugin.TeldeRio.Controllers.Redirect;
 
@@ -16,6 +17,6 @@ public class RedirectBuyerController : BasePublicController
             return InvokeHttp404();
         }
 
-        return RedirectToAction("Edit", "Customer", new { id = id, area = "Admin" });
+        return RedirectToAction("Edit", "Customer", new { id = id, area = AreaNames.ADMIN });
     }
 }

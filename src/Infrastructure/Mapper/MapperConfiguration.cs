@@ -86,7 +86,7 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
                 }))
             .ForMember(m => m.ShipmentItems, s => s.MapFrom(
                 (source, destination, member, context) =>
-                    ((ShipmentViewModel)destination).ShipmentItems = EngineContext.Current.Resolve<IShipmentService>().GetShipmentItemsByShipmentIdAsync(source.Id).Result
+                    destination.ShipmentItems = EngineContext.Current.Resolve<IShipmentService>().GetShipmentItemsByShipmentIdAsync(source.Id).Result
                         .Select(si => context.Mapper.Map<ShipmentItemViewModel>(si)).ToList()));
 
         CreateMap<ShipmentItem, ShipmentItemViewModel>()
@@ -185,9 +185,9 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
                         var orderNotes = orderService.GetOrderNotesByOrderIdAsync(source.Id).Result;
                         if (orderNotes.Any())
                         {
-                            var lastNote = orderNotes
+                            var cancelledNote = orderNotes
                                 .FirstOrDefault(n => n.Note.ToLower().Contains("cancelled"));
-                            return lastNote?.CreatedOnUtc;
+                            return cancelledNote?.CreatedOnUtc;
                             
                         }
                     }
@@ -225,14 +225,14 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
                 o => o.MapFrom((src, dest, member, context) =>
                 {
                     return EngineContext.Current.Resolve<IOrderService>().GetOrderItemsAsync(src.Id).Result
-                    .Select(orderFee => context.Mapper.Map<OrderItemViewModel>(orderFee))
+                    .Select(orderItem => context.Mapper.Map<OrderItemViewModel>(orderItem))
                     .ToList();
                 }))
             .ForMember(dst => dst.Shipments,
                 o => o.MapFrom((src, dest, member, context) =>
                 {
                     return EngineContext.Current.Resolve<IShipmentService>().GetShipmentsByOrderIdAsync(src.Id).Result
-                    .Select(orderFee => context.Mapper.Map<ShipmentViewModel>(orderFee))
+                    .Select(shipment => context.Mapper.Map<ShipmentViewModel>(shipment))
                     .ToList();
                 }))
             .AfterMap((source, destination, context) =>
@@ -416,7 +416,7 @@ public class MapperConfiguration : AutoMapper.Profile, IOrderedMapperProfile
                         })
                     .Result;
             }))
-            .ForMember(m => m.Variations, a => a.MapFrom((src, d, m, r) =>
+            .ForMember(m => m.Variations, a => a.MapFrom((src, dest, member, context) =>
             {
                 var productAttributeService = EngineContext.Current.Resolve<IProductAttributeService>();
                 var productAttributeAxesParser = EngineContext.Current.Resolve<IProductAttributeAxesParser>();
