@@ -353,8 +353,7 @@ public class ProductVariationsService(
                             // in all other cases we are about to detach image reference from pac
                             if (!string.IsNullOrWhiteSpace(productPictureUrl))
                             {
-                                int pictureId = await pictureDownloadService.StoreAsync(productPictureUrl, product.Name);
-                                pacPictureId = pictureId;
+                                pacPictureId = await pictureDownloadService.StoreAsync(productPictureUrl, product.Name);
                             }
                             else
                             {
@@ -401,10 +400,7 @@ public class ProductVariationsService(
                             {
                                 // pac picture not found as a product picture so adding it to the collection
                                 // Max throws on empty collections, so check first
-                                int displayOrder = productPictures?.Any() == true ? productPictures.Max(pp =>
-                                {
-                                    return pp.DisplayOrder;
-                                }) + 1 : 1;
+                                int displayOrder = productPictures?.Any() == true ? productPictures.Max(pp => pp.DisplayOrder) + 1 : 1;
                                 ProductPicture productPicture = new()
                                 {
                                     ProductId = product.Id,
@@ -422,8 +418,6 @@ public class ProductVariationsService(
                     throw;
                 }
             }
-
-            pac = null;
         }
     }
 }

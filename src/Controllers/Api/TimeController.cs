@@ -11,8 +11,6 @@ public class TimeController : BasePluginController
     [HttpGet("[action]")]
     public DateTime Now()
     {
-        var now = DateTime.UtcNow;
-
-        return now;
+        return DateTime.UtcNow;
     }
 }
